@@ -5,6 +5,7 @@ using AppodealAds.Unity.Common;
 using UnityEngine;
 using DG.Tweening;
 using System.IO;
+using PritaLor;
 
 /// <summary>
 /// Singleton that owns Appodeal setup and the banner, interstitial and rewarded-video listeners.

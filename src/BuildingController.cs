@@ -171,5 +171,23 @@ public class BuildingController : MonoBehaviour
 			Vector3 finalSpawnPos = pos +  new Vector3((UnityEngine.Random.value - 0.5f) * randSpawnDistance, transform.position.y,  (UnityEngine.Random.value - 0.5f) * randSpawnDistance);
 			newBonus.transform.DOMove(finalSpawnPos, 1.5f);
 		}
+
+		if (Random.value < LevelManager.Instance.rageBonusSpawnProbability)
+		{
+			Instantiate(plColScr.rageBonusPrefab).transform.position = pos;
+		}
+		if (Random.value < LevelManager.Instance.firebreathBonusSpawnProbability)
+		{
+			Instantiate(plColScr.fireBreathBonusPrefab).transform.position = pos;
+		}
 	}
+}
+
+[System.Serializable]
+public struct BuildingStruct
+{
+    public GameObject buildingMesh;
+    public GameObject brokenMesh;
+    public GameObject buildingFX;
+    public float hpTrigger;
 }

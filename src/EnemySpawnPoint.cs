@@ -110,3 +110,16 @@ public class EnemySpawnPoint : MonoBehaviour
         e.EnemyInit();
     }
 }
+
+public enum SpawnMode
+{
+    spawn,
+    airdrop
+}
+
+public enum EnemyType
+{
+    apcMini,
+    apc,
+    tank
+}

@@ -211,6 +211,7 @@ public class IAP : MonoBehaviour, IStoreListener
         {
             Debug.Log("You've just bought No Ads!");
             success = true;
+            AdManager.Instance.RemoveAds();
         }
         else
         {

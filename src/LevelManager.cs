@@ -289,3 +289,37 @@ public class LevelManager : MonoBehaviour
         }
     }
 }
+
+public enum LevelTaskType
+{
+    Default,
+    None,
+    Buildings,
+    Cars,
+    Boats,
+    Helicopters,
+    Trucks,
+    Cranes,
+    Enemies,
+    Oiltanks,
+    GasStation,
+    Radiation
+}
+
+[System.Serializable]
+public class LevelTask
+{
+    public LevelTaskType type;
+    public int count;
+    public int countHM1;
+    public int countHM2;
+    public int reward;
+    public int rewardHM1;
+    public int rewardHM2;
+}
+
+public enum DayNightTime
+{
+    Day,
+    Night
+}

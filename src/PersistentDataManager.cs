@@ -154,3 +154,36 @@ public class PersistentDataManager : MonoBehaviour
         return result;
     }
 }
+
+[System.Serializable]
+public struct PersistentLevelData
+{
+    public bool unlocked;
+    public bool freeplay;
+    public bool[] starsEarned;
+    public bool[] starsEarnedHM1;
+    public bool[] starsEarnedHM2;
+    public bool enemyStarEarned;
+    public bool enemyStarEarnedHM1;
+    public bool enemyStarEarnedHM2;
+}
+
+[System.Serializable]
+public struct PersistentGodzillaStats
+{
+    public int firebreathLevel;
+    public int hpLevel;
+    public int magnetLevel;
+    public int rageLevel;
+    public int speedLevel;
+    public int timerLevel;
+    public int hpRefillLevel;
+}
+
+[System.Serializable]
+public struct DailyRewardStruct
+{
+    public string lastRewardClaimedTime;
+    public int daysRewarded;
+    public int rewardsInRow;
+}

@@ -1,4 +1,5 @@
 using UnityEngine;
+using PritaLor;
 
 /// <summary>
 /// Per-sound settings; each instance gets its own AudioSource, created by SoundManager.Init.

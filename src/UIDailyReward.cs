@@ -112,3 +112,8 @@ public class UIDailyReward : UIBaseWindow
         this.Hide();
     }
 }
+
+public enum DailyRewardType
+{
+    rad
+}

@@ -47,4 +47,9 @@ namespace PritaLor
             }
         }
     }
+
+    public enum GameMode
+    {
+        Normal
+    }
 }
