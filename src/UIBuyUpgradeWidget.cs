@@ -44,11 +44,9 @@ public class UIBuyUpgradeWidget : MonoBehaviour
     {
         PersistentDataManager.Instance.Save();
 
-        // The exclamation hint is hidden once the player can no longer afford this upgrade.
-        if (PersistentDataManager.Instance.coinCount < upgradePrice)
-        {
-            uiMapScreen.upgradeExclamation.Hide();
-        }
+        // The hint is hidden, and the refresh in UpdateCash shows it again while an upgrade is
+        // still affordable.
+        uiMapScreen.upgradeExclamation.Hide();
         uiMapScreen.UpdateCash();
     }
 

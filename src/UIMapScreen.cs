@@ -42,8 +42,8 @@ public class UIMapScreen : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Unlocking is recomputed from the star total and written back into persistent data, which
-	/// overwrites any unlocked flag bought with coins.
+	/// A level is unlocked by the star total or by its stored flag (e.g. bought with coins); the
+	/// result is written back into persistent data.
 	/// </summary>
 	public void UpdateLevelButtons()
 	{
@@ -68,7 +68,7 @@ public class UIMapScreen : MonoBehaviour
 					break;
 				}
 
-				bool isUnlocked = LevelManager.Instance.levels[levelIndex].unlockStarsCost <= totalStars;
+				bool isUnlocked = tsk[levelIndex].unlocked || LevelManager.Instance.levels[levelIndex].unlockStarsCost <= totalStars;
 
 				lvl.imgLock.SetActive(!isUnlocked);
 
@@ -158,9 +158,11 @@ public class UIMapScreen : MonoBehaviour
 	public void ResetProgress()
 	{
 		PersistentDataManager.Instance.ResetSavedData();
+		PersistentDataManager.Instance.levelData = new PersistentLevelData[0];
 		LevelManager.Instance.FillInitialData();
 		
 		UpdateCash();
+		UpdateStars();
 		UpdateLevelButtons();
 	}
 
