@@ -48,6 +48,7 @@ public class PlayerCharacterControl : MonoBehaviour
         {
             Debug.Log("going back " + m_ForwardAmount.ToString());
             m_ForwardAmount = 0;
+            move = Vector3.zero;
         }
 
         ApplyExtraTurnRotation();

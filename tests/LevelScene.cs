@@ -129,6 +129,18 @@ public class LevelScene
         playerCollider.fireBreathBonusPrefab = Bonus<FirebreathBonusCollector>("FirebreathBonus");
     }
 
+    /// <summary>The autopilot with its near and far zones.</summary>
+    public PlayerAIControl Autopilot()
+    {
+        foreach (float r in new[] { 3f, 10f })
+        {
+            GameObject zone = Obj("AIZone", player.transform, typeof(SphereCollider));
+            zone.GetComponent<SphereCollider>().isTrigger = true;
+            zone.AddComponent<AICollider>().radius = r;
+        }
+        return player.AddComponent<PlayerAIControl>();
+    }
+
     /// <summary>A building with one part: its mesh, broken pieces, effect and lights.</summary>
     public static BuildingController Building(Vector3 position, float hitPoints = 1)
     {
