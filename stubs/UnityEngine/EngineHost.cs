@@ -53,6 +53,7 @@ namespace UnityEngine
             Physics.Reset();
             Time.Reset();
             Input.Reset();
+            RenderSettings.fogColor = RenderSettings.ambientLight = default;
             SceneManagement.SceneManager.Reset();
             onReset?.Invoke();
         }
