@@ -168,7 +168,7 @@ public class BuildingController : MonoBehaviour
 			GameObject newBonus = Instantiate(plColScr.radiationBonusPrefab);
 			newBonus.transform.position = pos;
 			float randSpawnDistance = 3.5f;
-			Vector3 finalSpawnPos = pos +  new Vector3((UnityEngine.Random.value - 0.5f) * randSpawnDistance, transform.position.y,  (UnityEngine.Random.value - 0.5f) * randSpawnDistance);
+			Vector3 finalSpawnPos = pos +  new Vector3((UnityEngine.Random.value - 0.5f) * randSpawnDistance, 0,  (UnityEngine.Random.value - 0.5f) * randSpawnDistance);
 			newBonus.transform.DOMove(finalSpawnPos, 1.5f);
 		}
 

@@ -30,8 +30,6 @@ public class DailyRewardController : MonoBehaviour
 
     public void InitializeDate()
     {
-        // now is captured once, and collecting stores this captured time, not the moment of the
-        // tap.
         now = DateTime.Now;
     }
 
@@ -77,6 +75,7 @@ public class DailyRewardController : MonoBehaviour
     public void DailyRewardCollect()
     {
         _uiMapScreen.dailyExclamation.Hide();
+        InitializeDate();
         PersistentDataManager.Instance.dailyReward.lastRewardClaimedTime = now.ToString(FMT);
         PersistentDataManager.Instance.dailyReward.daysRewarded++;
         PersistentDataManager.Instance.dailyReward.rewardsInRow++;

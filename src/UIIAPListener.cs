@@ -11,10 +11,8 @@ public class UIIAPListener : MonoBehaviour
     public Text gameCashText;
     public Text gameRageText;
 
-    void Start()
+    void OnEnable()
     {
-        // Subscribed in Start but removed in OnDisable, so a re-enabled object stops receiving
-        // results.
         IAP.Instance.onPurchaseResult += OnPurchaseResult;
     }
 

@@ -292,7 +292,7 @@ public class UIIngameWin : UIIngameEnd
     }
 
     /// <summary>
-    /// The doubled total is shown as soon as the video starts, before it is known to have finished.
+    /// The doubled total is shown once the video is known to have finished.
     /// </summary>
     public void OnRewardedWatchClick()
     {
@@ -302,20 +302,19 @@ public class UIIngameWin : UIIngameEnd
             AdManager.Instance.onRewardedVideoCallback += OnRewardedVideoX2Rads;
             waitForRewardedVideoResultFlag = true;
             AdManager.Instance.ShowRewardedVideo();
-            totalX2Text.SetActive(true);
-            totalText.text = "Total earned: " + (rewardTotal * 2);
+            StartCoroutine(ShowX2Text());
         }
     }
 
     /// <summary>
-    /// Polls five times a second until the video result arrives, then shows the doubled total only
-    /// if it was watched.
+    /// Polls five times a second of real time (the win window keeps the game paused) until the video
+    /// result arrives, then shows the doubled total only if it was watched.
     /// </summary>
     IEnumerator ShowX2Text()
     {
         while (true)
         {
-            yield return new WaitForSeconds(0.2f);
+            yield return new WaitForSecondsRealtime(0.2f);
             if (!waitForRewardedVideoResultFlag)
             {
                 

@@ -22,7 +22,7 @@ public class UILevelButtonWidget : MonoBehaviour
 
 	/// <summary>
 	/// Level ids shown to the player start at 1, while persistent level data is indexed from 0.
-	/// Clicks on locked levels do nothing here.
+	/// A locked level opens its unlock window.
 	/// </summary>
 	public void OnClick ()
 	{
@@ -31,6 +31,10 @@ public class UILevelButtonWidget : MonoBehaviour
 		if (PersistentDataManager.Instance.levelData[levelIndex].unlocked)
 		{
 			windowPlay.Init(levelIndex);
+		}
+		else
+		{
+			windowLocked.Init(levelIndex);
 		}
 	}
 

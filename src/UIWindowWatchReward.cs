@@ -16,8 +16,8 @@ public class UIWindowWatchReward : UIBaseWindow
 		}
 		else
 		{
-			godzillaCollite.uiController.windowNoVideo.Show();
 			Hide();
+			godzillaCollite.uiController.windowNoVideo.Show();
 		}
 	}
 

@@ -55,6 +55,8 @@ public class LevelEndTests : GameTest
 
         s.win.OnRewardedWatchClick();
         Assert.Equal(1014, Saved().coinCount);
+        EngineHost.Run(0.3f);
+        Assert.Equal(("Total earned: 1014", true), (s.win.totalText.text, s.win.totalX2Text.activeSelf));
         s.win.OnContinue();
         Assert.Equal(0, Appodeal.interstitialsShown);
         Assert.True(Saved().levelData[1].unlocked);
@@ -110,7 +112,9 @@ public class LevelEndTests : GameTest
         s.win.OnInit();
         Appodeal.closeVideoEarly = true;
         s.win.OnRewardedWatchClick();
+        EngineHost.Run(0.3f);
         Assert.Equal((1, 150), (Appodeal.rewardedVideosShown, PersistentDataManager.Instance.coinCount));
+        Assert.Equal(("Total earned: 150", false), (s.win.totalText.text, s.win.totalX2Text.activeSelf));
         s.win.LevelEnd();
         Assert.Equal(2, Appodeal.interstitialsShown);
         EngineHost.Frame();

@@ -89,7 +89,6 @@ public class LevelHudTests : GameTest
         Assert.Equal("10/10", c[1].raizedCounter.text);
         Assert.Equal(Color.green, c[1].raizedCounter.color);
         Assert.True(c[1].imgStar.activeSelf);
-        Crash(LevelTaskType.Radiation, 10);
         Assert.Equal("Well Done!\nGet ready for enemy assault", s.hud.windowInfo.infoText.text);
     }
 

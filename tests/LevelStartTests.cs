@@ -27,9 +27,6 @@ public class LevelStartTests : GameTest
         SceneManager.sceneLoaded += (sc, _) => { if (sc.name == "LoadingScene") l = Scenes.LevelLoader(); };
         var b = Make<UILevelButtonWidget>();
         b.windowPlay = Window();
-        b.levelId = 2;
-        b.OnClick();
-        Assert.False(b.windowPlay.IsActive());
         b.levelId = 1;
         b.OnClick();
         Assert.True(b.windowPlay.IsActive());

@@ -56,6 +56,7 @@ public class MapTests : GameTest
 		{
 			var w = Make<UILevelButtonWidget>(null, m.transform);
 			w.levelId = i;
+			w.windowLocked = l;
 			w.textId = Tx();
 			w.imgLock = O();
 			w.starsNormal = O();
@@ -120,7 +121,7 @@ public class MapTests : GameTest
 		P.coinCount = 1100;
 		EngineHost.Frame();
 		var l = m.windowLocked;
-		l.Init(1);
+		b[1].OnClick();
 		Assert.Equal("500 earn 3 more stars to unlock", l.levelUnlockButtonText.text + " " + l.unlockText.text);
 		l.UnlockPressed();
 		Assert.True(P.levelData[1].unlocked);
@@ -137,7 +138,7 @@ public class MapTests : GameTest
 		Assert.False(m.windowNoCoins.IsActive());
 		Assert.True(m.windowShop.IsActive() && m.windowShop.tabSelector.tabs[1].isOn);
 
-		l.Init(2);
+		b[2].OnClick();
 		l.UnlockPressed();
 		Assert.True(m.windowNoCoins.IsActive() && l.IsActive());
 		Assert.False(P.levelData[2].unlocked);
@@ -235,7 +236,9 @@ public class MapTests : GameTest
 		Assert.Equal("Day 2 200", ws[1].dayText.text + " " + ws[1].valueText.text);
 		Assert.Equal(Color.red, ws[2].dayText.color);
 
+		DateTime t = DateTime.Now;
 		u.OnCollectPressed();
+		Assert.InRange(DateTime.Parse(P.dailyReward.lastRewardClaimedTime), t, DateTime.Now);
 		Assert.Equal(200, P.coinCount);
 		Assert.Equal("Added +200 rads", m.windowInfo.infoText.text);
 		Assert.Contains("\"daysRewarded\":2", Saved);

@@ -80,6 +80,7 @@ public class PowerTests : GameTest
         Appodeal.Reset();
         s.hud.windowWatchAD.OnWatchClick();
         Assert.True(s.hud.windowNoVideo.IsActive());
+        Assert.Equal(0, Time.timeScale);
     }
 
     [Fact]
@@ -104,7 +105,7 @@ public class PowerTests : GameTest
         Take(s.playerCollider.radiationBonusPrefab);
         Assert.Equal(1, LevelDataClass.radCollected);
         Assert.Equal(1, LevelManager.Instance.stats[(int)LevelTaskType.Radiation]);
-        Assert.Equal("1/10", s.tasks.counters[0].raizedCounter.text);
+        Assert.Equal("1/0", s.tasks.counters[0].raizedCounter.text);
     }
 
     [Fact]

@@ -89,6 +89,8 @@ public class ShopTests : GameTest
 	public void APayingStoreAddsCoinsAndTheStarterPackHidesItsBundle()
 	{
 		Build();
+		l.gameObject.SetActive(false);
+		l.gameObject.SetActive(true);
 		StandardPurchasingModule.paying = true;
 		s.Buy500Rads();
 		s.Buy2000Rads();
@@ -116,7 +118,8 @@ public class ShopTests : GameTest
 		EngineHost.Frame();
 		Appodeal.Reset();
 		Managers();
-		Assert.False(AdManager.Instance.is_ads);
+		EngineHost.Frame();
+		Assert.False(AdManager.Instance.is_ads || AdManager.Instance.IsRewardedVideoLoaded());
 		Assert.False(Appodeal.isLoaded(Appodeal.INTERSTITIAL | Appodeal.BANNER_VIEW));
 	}
 

@@ -7,7 +7,7 @@ public class SmashTests : GameTest
     public void WalkingIntoABuildingAttacksAndTheHitBringsItDown()
     {
         var s = new LevelScene();
-        BuildingController b = LevelScene.Building(new Vector3(0, 0, 2));
+        BuildingController b = LevelScene.Building(new Vector3(0, 1, 2));
         EngineHost.Frame();
         s.animator.Play("WalkLoop");
         s.player.transform.position = new Vector3(0, 0, 0.6f);
@@ -29,7 +29,8 @@ public class SmashTests : GameTest
         Vector3[] spots = Spots();
         EngineHost.Run(0.2f);
         Assert.Equal(spots, Spots());
-        Assert.All(spots, p => Assert.InRange((p - new Vector3(0, 0.5f, 2)).magnitude, 0.01f, 2.5f));
+        Assert.All(spots, p => Assert.InRange((p - new Vector3(0, 1.5f, 2)).magnitude, 0.01f, 2.5f));
+        Assert.All(spots, p => Assert.Equal(1.5f, p.y, 3));
     }
 
     [Fact]

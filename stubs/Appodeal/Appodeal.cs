@@ -1,5 +1,6 @@
-// Stand-in for the Appodeal SDK (not the real SDK): no ad network. An ad type is loaded once initialized
-// or cached; showing an interstitial or rewarded video uses it up and plays it through the listeners at once.
+// Stand-in for the Appodeal SDK (not the real SDK): no ad network. Nothing loads before initialize, which
+// loads the ad types it is given; cache loads only those again. Showing an interstitial or rewarded video
+// uses it up and plays it through the listeners at once.
 using AppodealAds.Unity.Common;
 using UnityEngine;
 
@@ -21,13 +22,14 @@ namespace AppodealAds.Unity.Api
         public static int rewardedVideosShown;
 
         static int loaded;
+        static int initialized;
         static IBannerAdListener bannerListener;
         static IInterstitialAdListener interstitialListener;
         static IRewardedVideoAdListener rewardedVideoListener;
 
         public static void Reset()
         {
-            loaded = 0;
+            loaded = initialized = 0;
             closeVideoEarly = bannerShowing = false;
             interstitialsShown = rewardedVideosShown = 0;
             bannerListener = null;
@@ -59,13 +61,14 @@ namespace AppodealAds.Unity.Api
         public static void initialize(string appKey, int adTypes)
         {
             Debug.Log("Appodeal: initialize " + adTypes);
+            initialized |= adTypes;
             loaded |= adTypes;
         }
 
         public static void cache(int adTypes)
         {
             Debug.Log("Appodeal: cache " + adTypes);
-            loaded |= adTypes;
+            loaded |= adTypes & initialized;
         }
 
         public static bool isLoaded(int adTypes)

@@ -285,6 +285,13 @@ namespace UnityEngine
         public virtual void Reset() { }
     }
 
+    public class WaitForSecondsRealtime : CustomYieldInstruction
+    {
+        readonly float until;
+        public WaitForSecondsRealtime(float time) { until = Time.unscaledTime + time; }
+        public override bool keepWaiting => Time.unscaledTime < until - 1e-5f;
+    }
+
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
