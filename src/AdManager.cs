@@ -216,7 +216,7 @@ public class AdManager : MonoBehaviour, IBannerAdListener, IInterstitialAdListen
         {
             print ("Rewarded Video shown");
             PauseOnVideo(true);
-			TurnBackSounds();
+			MuteSounds();
         }
 
 	// Called when rewarded video watching is finished or cancelled

@@ -354,6 +354,10 @@ public class PlayerColliderScript : MonoBehaviour
 
     public void UpdateHP()
     {
+        if (uiController == null)
+        {
+            return;
+        }
         uiController.hpBar.fillAmount = hpAmount / hpMax;
         // The two thresholds only ever darken the colour; it is never turned back to its original
         // colour when health rises.

@@ -52,7 +52,7 @@ public class PlayerRageEmission : MonoBehaviour
                 if (ignitionTime > 0)
                 {
                     // lerp power from heat on ignition point to original value
-                    ragePower = Mathf.Lerp((preIgnitionTime - ignitionTime) / preIgnitionTime, ragePower, preIgnitionTime - ignitionTime);
+                    ragePower = Mathf.Lerp((preIgnitionTime - ignitionTime) / preIgnitionTime, ragePower, (preIgnitionTime - ignitionTime) / preIgnitionTime);
                     // decrease ignition time
                     ignitionTime -= delay;
                 }

@@ -60,12 +60,11 @@ public class UIMapScreen : MonoBehaviour
 				int star2 = 0;
 				int star3 = 0;
 
-				// A button with an out-of-range id stops the loop, so the buttons after it are not
-				// updated either.
+				// A button with an out-of-range id is skipped; the buttons after it are still updated.
 				if(levelIndex < 0 || levelIndex >= tsk.Length)
 				{
 					Debug.LogWarning("No level data found for " + levelIndex);
-					break;
+					continue;
 				}
 
 				bool isUnlocked = tsk[levelIndex].unlocked || LevelManager.Instance.levels[levelIndex].unlockStarsCost <= totalStars;
@@ -115,13 +114,13 @@ public class UIMapScreen : MonoBehaviour
 					star3++;
 				}
 
-				// Task star i fills slot 3 - i and the enemy star fills slot 0. For example, task
-				// star 0 goes to slot 3.
+				// Task star i fills slot 4 - i and the enemy star fills slot 0. For example, task
+				// star 0 goes to slot 4.
 				for (int i = 0; i < 4; i++)
 				{
-					lvl.starsTier1[3 - i].SetActive(tsk[levelIndex].starsEarned[i]);
-					lvl.starsTier2[3 - i].SetActive(tsk[levelIndex].starsEarnedHM1[i]);
-					lvl.starsTier3[3 - i].SetActive(tsk[levelIndex].starsEarnedHM2[i]);
+					lvl.starsTier1[4 - i].SetActive(tsk[levelIndex].starsEarned[i]);
+					lvl.starsTier2[4 - i].SetActive(tsk[levelIndex].starsEarnedHM1[i]);
+					lvl.starsTier3[4 - i].SetActive(tsk[levelIndex].starsEarnedHM2[i]);
 				}
 				lvl.starsTier1[0].SetActive(tsk[levelIndex].enemyStarEarned);
 				lvl.starsTier2[0].SetActive(tsk[levelIndex].enemyStarEarnedHM1);

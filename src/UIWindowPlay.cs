@@ -100,13 +100,13 @@ public class UIWindowPlay : UIBaseWindow
 
 	void UpdateStars()
 	{
-		// Same slot layout as on the map: task star i goes to slot 3 - i, and the enemy star to
+		// Same slot layout as on the map: task star i goes to slot 4 - i, and the enemy star to
 		// slot 0.
 		for (int i = 0; i < 4; i++)
 		{
-			starsTier1[3 - i].SetActive(PersistentDataManager.Instance.levelData[Id].starsEarned[i]);
-			starsTier2[3 - i].SetActive(PersistentDataManager.Instance.levelData[Id].starsEarnedHM1[i]);
-			starsTier3[3 - i].SetActive(PersistentDataManager.Instance.levelData[Id].starsEarnedHM2[i]);
+			starsTier1[4 - i].SetActive(PersistentDataManager.Instance.levelData[Id].starsEarned[i]);
+			starsTier2[4 - i].SetActive(PersistentDataManager.Instance.levelData[Id].starsEarnedHM1[i]);
+			starsTier3[4 - i].SetActive(PersistentDataManager.Instance.levelData[Id].starsEarnedHM2[i]);
 		}
 		starsTier1[0].SetActive(PersistentDataManager.Instance.levelData[Id].enemyStarEarned);
 		starsTier2[0].SetActive(PersistentDataManager.Instance.levelData[Id].enemyStarEarnedHM1);

@@ -13,7 +13,7 @@ public class LevelStartTests : GameTest
         var w = Make<UIWindowPlay>();
         w.gameObject.SetActive(false);
         GameObject O() => LevelScene.Obj("o", w.transform);
-        GameObject[] S() => new[] { O(), O(), O(), O() };
+        GameObject[] S() => new[] { O(), O(), O(), O(), O() };
         w.hardmode1Locker = O(); w.hardmode2Locker = O(); w.starsHM1 = O(); w.starsHM2 = O();
         w.starsTier1 = S(); w.starsTier2 = S(); w.starsTier3 = S();
         return w;
@@ -58,8 +58,8 @@ public class LevelStartTests : GameTest
         w.Init(2);
         bool[] On(params GameObject[] s) => s.Select(o => o.activeSelf).ToArray();
         Assert.Equal(new[] { true, false, false }, On(w.hardmode1Locker, w.starsHM1, w.hardmode2Locker));
-        Assert.Equal(new[] { false, true, true, true }, On(w.starsTier1));
-        Assert.Equal(new[] { true, true, true, true }, On(w.starsTier2));
+        Assert.Equal(new[] { false, false, true, true, true }, On(w.starsTier1));
+        Assert.Equal(new[] { true, false, true, true, true }, On(w.starsTier2));
         d[2].enemyStarEarned = true;
         w.Init(2);
         Assert.Equal(new[] { false, true, true }, On(w.hardmode1Locker, w.starsHM1, w.starsTier1[0]));

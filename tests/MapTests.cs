@@ -10,7 +10,7 @@ public class MapTests : GameTest
 	static PersistentDataManager P => PersistentDataManager.Instance;
 	static GameObject O() => new GameObject();
 	static Text Tx() => O().AddComponent<Text>();
-	static GameObject[] Slots() => new[] { O(), O(), O(), O() };
+	static GameObject[] Slots() => new[] { O(), O(), O(), O(), O() };
 	static bool[] On(GameObject[] g) => g.Select(x => x.activeSelf).ToArray();
 	string Saved => File.ReadAllText(Path.Combine(saveDir, "state.json"));
 	UIMapScreen m;
@@ -100,8 +100,8 @@ public class MapTests : GameTest
 		Assert.Equal(new[] { false, false, false, true }, b.Select(x => x.imgLock.activeSelf));
 		Assert.Equal(new[] { false, true, true, false }, b.Select(x => x.exclamationIcon.activeSelf));
 		Assert.True(P.levelData[2].unlocked);
-		Assert.Equal(new[] { true, true, false, true }, On(b[0].starsTier1));
-		Assert.Equal(new[] { false, true, true, true }, On(b[0].starsTier2));
+		Assert.Equal(new[] { true, true, true, false, true }, On(b[0].starsTier1));
+		Assert.Equal(new[] { false, true, true, true, true }, On(b[0].starsTier2));
 		Assert.True(b[0].starsHM1.activeSelf && b[0].starsHM2.activeSelf && !b[1].starsHM1.activeSelf);
 		Assert.False(b[3].starsNormal.activeSelf);
 		Assert.Equal("8/9", b[3].starsEarnedText.text + b[3].starsNeededText.text);
